@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class START : MonoBehaviour {
+	void Start () {
+
+	}
+	
+	void Update () {
+
+	}
+}
