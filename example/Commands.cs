@@ -43,12 +43,12 @@ public static class Commands
         return true;
     }
 
-    /// <summary>The active object of that name; NAME#N is the Nth of several, from 1.</summary>
+    /// <summary>The active object of that name, or of its copy NAME(Clone); NAME#N is the Nth of several, from 1.</summary>
     public static GameObject Find(string name)
     {
         var parts = name.Split('#');
         int n = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-        var found = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == parts[0]).ElementAtOrDefault(n - 1)?.gameObject;
+        var found = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == parts[0] || t.name == parts[0] + "(Clone)").ElementAtOrDefault(n - 1)?.gameObject;
         if (found == null) Console.WriteLine("No active object " + name);
         return found;
     }

@@ -62,7 +62,7 @@ public class trainCar : MonoBehaviour
 				trainScr.path[i].transform.LookAt(trainScr.path[i + 1]);
 			}
 			path = trainScr.path;
-		
+		myTr = transform;
 		InitNewTrain();
     }
 	public float smoothRot=2f;

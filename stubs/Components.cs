@@ -84,6 +84,7 @@ namespace UnityEngine
     public class Collider : Behaviour
     {
         public float radius = 0.5f;
+        public Vector3 center;
     }
 }
 

@@ -49,7 +49,7 @@ namespace UnityEngine
             else scenes[i] = (name, build);
         }
 
-        /// <summary>Loads a scene now: the old scene's objects are destroyed, the new one built and awoken.</summary>
+        /// <summary>Loads a scene now: the old scene's objects are destroyed, the new one built, awoken and started.</summary>
         public static void Load(string name) => Load(SceneIndex(name));
 
         public static void Load(int index)
@@ -67,6 +67,7 @@ namespace UnityEngine
             foreach (var go in objects.ToList())
                 if (go.activeInHierarchy)
                     foreach (var c in go.components.ToList()) Wake(c);
+            StartPending();
         }
 
         /// <summary>The key reads as pressed during the next frame.</summary>
@@ -99,10 +100,10 @@ namespace UnityEngine
             keysDown.Clear();
             keysDown.UnionWith(keysNext);
             keysNext.Clear();
+            StartPending();
             var now = later;
             later = new List<Action>();
             foreach (var a in now) a();
-            StartPending();
             if (Time.timeScale > 0)
             {
                 Broadcast("FixedUpdate");
@@ -132,14 +133,17 @@ namespace UnityEngine
         static IEnumerable<Behaviour> Running() => ActiveObjects().ToList()
             .SelectMany(g => g.components.OfType<Behaviour>().ToList());
 
+        /// <summary>Start for each behaviour that has not had it, including those that a Start made.</summary>
         static void StartPending()
         {
-            foreach (var b in Running().Where(b => b.awake && b.enabled && !b.started).ToList())
-                if (b && b.enabled && b.gameObject.activeInHierarchy && !b.started)
-                {
-                    b.started = true;
-                    Call(b, "Start");
-                }
+            List<Behaviour> pending;
+            while ((pending = Running().Where(b => b.awake && b.enabled && !b.started).ToList()).Count > 0)
+                foreach (var b in pending)
+                    if (b && b.enabled && b.gameObject.activeInHierarchy && !b.started)
+                    {
+                        b.started = true;
+                        Call(b, "Start");
+                    }
         }
 
         static void Broadcast(string message)
@@ -157,7 +161,7 @@ namespace UnityEngine
                 {
                     Collider a = colliders[i], b = colliders[j];
                     if (a.gameObject == b.gameObject) continue;
-                    if (Vector3.Distance(a.transform.position, b.transform.position) > a.radius + b.radius) continue;
+                    if (Vector3.Distance(a.transform.TransformPoint(a.center), b.transform.TransformPoint(b.center)) > a.radius + b.radius) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     SendTrigger(a, b);
