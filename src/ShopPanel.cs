@@ -9,7 +9,7 @@ public class ShopPanel : MonoBehaviour {
     public GameObject TextS;
 
     void Awake() {
-        GameObject.Find("TextScore").GetComponent<Text>().text = "$" + PlayerPrefs.GetInt("score");
+        GameObject.Find("TextScore").GetComponent<Text>().text = "$" + PlayerPrefs.GetInt("Score");
         if(type == 1) {
             ind = PlayerPrefs.GetInt("TrainEngine");
         } else
@@ -19,17 +19,17 @@ public class ShopPanel : MonoBehaviour {
     }
     public void Buy() {
         if(type == 1) {
-            if(ind < 100 && PlayerPrefs.GetInt("score") >= 100) {
-                PlayerPrefs.SetInt("score", PlayerPrefs.GetInt("score") - 100);
+            if(ind < 100 && PlayerPrefs.GetInt("Score") >= 100) {
+                PlayerPrefs.SetInt("Score", PlayerPrefs.GetInt("Score") - 100);
                 ind += 10;
                 if(ind > 100) ind = 100;
                 PlayerPrefs.SetInt("TrainEngine", ind);
-                GameObject.Find("TextScore").GetComponent<Text>().text = "$" + PlayerPrefs.GetInt("score");
+                GameObject.Find("TextScore").GetComponent<Text>().text = "$" + PlayerPrefs.GetInt("Score");
             }
         } else
           if(type == 2) {
-            if(ind < 100 && PlayerPrefs.GetInt("score") >= 200) {
-                PlayerPrefs.SetInt("score", PlayerPrefs.GetInt("score") - 200);
+            if(ind < 100 && PlayerPrefs.GetInt("Score") >= 200) {
+                PlayerPrefs.SetInt("Score", PlayerPrefs.GetInt("Score") - 200);
                 ind += 10;
                 if(ind > 100) ind = 100;
                 PlayerPrefs.SetInt("TrainBrakes", ind);
@@ -38,7 +38,7 @@ public class ShopPanel : MonoBehaviour {
     }
 
     void Update() {
-        if(ind >= 100 || PlayerPrefs.GetInt("score") < 100) {
+        if(ind >= 100 || PlayerPrefs.GetInt("Score") < 100) {
             btnBuy.GetComponent<Image>().color = new Color(1, 1, 1, 0.333f);
         } else {
             btnBuy.GetComponent<Image>().color = new Color(1, 1, 1, 1);

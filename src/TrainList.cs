@@ -17,9 +17,9 @@ public class TrainList : MonoBehaviour {
 
 	public void OnClick() {
 		if(PlayerPrefs.GetInt("Score") >= cost) {
+			TrainSelect.Instance.scoreadd = PlayerPrefs.GetInt("Score") - (int)cost;
          lvl += 1;
 			 cost = 250 * (1 + lvl);
-			TrainSelect.Instance.scoreadd -= (int)cost;
 			TrainSelect.Instance.Score.text = TrainSelect.Instance.scoreadd.ToString();
 			PlayerPrefs.SetInt("Score", TrainSelect.Instance.scoreadd);
          PlayerPrefs.SetInt("Trainlist" + index + Global.TrainSelect, lvl);

@@ -554,7 +554,7 @@ public class tgGame : MonoBehaviour
 
 		if(Application.loadedLevelName == strSceneMainMenu)
 		{
-			sliderSound.value = AudioListener.volume;
+			sliderSound.value = AudioListener.volume * PlayerPrefs.GetInt("sound", 1);
 			MainMenuUpd();
 		}
 

@@ -87,7 +87,13 @@ namespace UnityEngine
         public static string bundleIdentifier = "com.DefaultCompany.Game";
 
         public static string loadedLevelName => EngineHost.SceneName;
-        public static void LoadLevel(string name) => EngineHost.pendingLoad = EngineHost.SceneIndex(name);
+        public static void LoadLevel(string name)
+        {
+            int index = EngineHost.scenes.FindIndex(s => s.name == name);
+            if (index < 0) Debug.LogError("Scene '" + name + "' is not in the build");
+            else EngineHost.pendingLoad = index;
+        }
+
         public static void LoadLevel(int index) => EngineHost.pendingLoad = index;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
