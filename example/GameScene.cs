@@ -1,5 +1,5 @@
 // The "Game" scene: a round line of waypoints with a junction and a loop, the player's train with a
-// wagon and a follower for each wagon count, three stations, a signal, a speed-limit zone, station
+// wagon and a follower for each wagon count, six stations, a signal, a speed-limit zone, station
 // gates, a yard of vehicles, passengers and trees.
 using System;
 using UnityEngine;
@@ -13,7 +13,7 @@ public static partial class Scenes
     const float Radius = 80;
 
     /// <summary>Index of the waypoint each station stands at.</summary>
-    public static readonly int[] StationAt = { 75, 15, 30 };
+    public static readonly int[] StationAt = { 75, 15, 30, 6, 95, 36 };
 
     /// <summary>A point of the line at the (fractional) waypoint index, offset outward.</summary>
     public static Vector3 OnLine(float index, float outward = 0)
@@ -319,7 +319,7 @@ public static partial class Scenes
     }
 
     /// <summary>The stations prefab: each station with its activator, exit, deactivator, map icon,
-    /// camera spot and passengers.</summary>
+    /// camera spots (for the forward and the back map) and passengers.</summary>
     static GameObject Stations()
     {
         var stations = Obj("Stations");
@@ -333,11 +333,12 @@ public static partial class Scenes
             info.nameStation = "Station " + i;
             info.nameSt2 = "";
             var platform = Off(At("Platform", station, at, 5));
-            TriggerAt("Activator", station, at - 6).AddComponent<StationActivator>().CurrentStation = platform;
+            TriggerAt("Activator", station, at - 2).AddComponent<StationActivator>().CurrentStation = platform;
             TriggerAt("Exit", station, at).AddComponent<Exit>();
-            TriggerAt("Deactivator", station, at + 5).AddComponent<StationDeactivator>().CurrentStation = platform;
+            TriggerAt("Deactivator", station, at + 2).AddComponent<StationDeactivator>().CurrentStation = platform;
             At("Icon", station, at, 3).AddComponent<SpriteRenderer>();
             At("CameraSpot", station, at, 10).tag = "camst";
+            At("CameraSpotBack", station, at, -10).tag = "camstback";
             var people = At("People", station, at, 6).AddComponent<PeopleSpawn>();
             people.firstStation = i == 0;
             var exit = At("PeopleExit", station, at, 20);
@@ -347,8 +348,8 @@ public static partial class Scenes
                 man.AddComponent<NavMeshAgent>();
                 man.AddComponent<AI>().exitObj = exit;
             }
-            TriggerAt("PeopleOn", station, at - 3).AddComponent<TriggerPeople>().pS = people;
-            var off = TriggerAt("PeopleOff", station, at + 3).AddComponent<TriggerPeople>();
+            TriggerAt("PeopleOn", station, at - 1).AddComponent<TriggerPeople>().pS = people;
+            var off = TriggerAt("PeopleOff", station, at + 1).AddComponent<TriggerPeople>();
             off.pS = people;
             off.on = false;
         }

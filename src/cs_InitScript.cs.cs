@@ -46,6 +46,7 @@ public class InitScript : MonoBehaviour {
 		// counting as 0. Example: index 2 and selection 1 read key Trainlist21; a value of 4 adds
 		// 27.
 		Train.Instance.Capacity+=15+3*PlayerPrefs.GetInt("Trainlist"+i+Global.TrainSelect);
+		Control.ChangeCapacity(0);
 	}
 
     public void InitNextBonusTrain(int i)

@@ -56,7 +56,6 @@ public class treeopt : MonoBehaviour
             if ((x + i) >= gos.Length)
             {
                 i = 1000;
-                x = 0;
             }
             else if(gos[x+i] != null)
                 {
