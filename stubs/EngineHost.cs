@@ -208,8 +208,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal static bool Send(MonoBehaviour b, string name, object value) => Call(b, name, value);
-
         internal static void Wake(Component c)
         {
             if (c.awake) return;

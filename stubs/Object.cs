@@ -151,7 +151,7 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (var b in components.OfType<MonoBehaviour>().ToList())
-                received |= EngineHost.Send(b, methodName, value);
+                received |= EngineHost.Call(b, methodName, value);
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }
 
