@@ -23,7 +23,7 @@ public static partial class Scenes
     }
 
     /// <summary>A new object under parent (or at the root) at the local position.</summary>
-    internal static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
+    public static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
     {
         var go = new GameObject(name);
         if (parent != null) go.transform.parent = parent.transform;
@@ -43,7 +43,7 @@ public static partial class Scenes
     }
 
     /// <summary>The object, made inactive.</summary>
-    internal static GameObject Off(GameObject go)
+    public static GameObject Off(GameObject go)
     {
         go.SetActive(false);
         return go;

@@ -24,17 +24,17 @@ public class MenuTests : Play
     /// <summary>A level of the game with tgGame in debug mode: win and lose popups, stars, sound button.</summary>
     static void DebugLevel()
     {
-        var game = Make("tgGame").AddComponent<tgGame>();
+        var game = Scenes.Obj("tgGame").AddComponent<tgGame>();
         game.isDebugMode = true;
         game.strSceneMainMenu = "MainMenu";
         game.strSceneGame = "Game";
         game.levelMax = 3;
-        game.popupWin = Make("WinPopup", null, false);
-        game.popupLose = Make("LosePopup", null, false);
-        game.popupPause = Make("PausePopup", null, false);
-        game.starsOn = new[] { Make("StarOn1", game.popupWin), Make("StarOn2", game.popupWin), Make("StarOn3", game.popupWin) };
-        game.starsOff = new[] { Make("StarOff1", game.popupWin), Make("StarOff2", game.popupWin), Make("StarOff3", game.popupWin) };
-        game.imgSoundBtn = Make("SoundButton").AddComponent<Image>();
+        game.popupWin = Scenes.Off(Scenes.Obj("WinPopup"));
+        game.popupLose = Scenes.Off(Scenes.Obj("LosePopup"));
+        game.popupPause = Scenes.Off(Scenes.Obj("PausePopup"));
+        game.starsOn = new[] { Scenes.Obj("StarOn1", game.popupWin), Scenes.Obj("StarOn2", game.popupWin), Scenes.Obj("StarOn3", game.popupWin) };
+        game.starsOff = new[] { Scenes.Obj("StarOff1", game.popupWin), Scenes.Obj("StarOff2", game.popupWin), Scenes.Obj("StarOff3", game.popupWin) };
+        game.imgSoundBtn = Scenes.Obj("SoundButton").AddComponent<Image>();
         game.spSoundOn = new Sprite("SoundOn");
         game.spSoundOff = new Sprite("SoundOff");
     }
@@ -42,23 +42,23 @@ public class MenuTests : Play
     /// <summary>MenuManager's locations and levels menu: 3 level buttons, 2 locations of 3 and 2 levels.</summary>
     static void Locations()
     {
-        var menu = Make("MenuManager").AddComponent<MenuManager>();
-        menu.MainMenu = Make("MainRect").AddComponent<RectTransform>();
-        menu.LocationsMenu = Make("LocationsRect").AddComponent<RectTransform>();
-        menu.LevelMenu = Make("LevelsRect").AddComponent<RectTransform>();
+        var menu = Scenes.Obj("MenuManager").AddComponent<MenuManager>();
+        menu.MainMenu = Scenes.Obj("MainRect").AddComponent<RectTransform>();
+        menu.LocationsMenu = Scenes.Obj("LocationsRect").AddComponent<RectTransform>();
+        menu.LevelMenu = Scenes.Obj("LevelsRect").AddComponent<RectTransform>();
         menu.blocked = new Sprite("Blocked");
         menu.unlocked = new Sprite("Unlocked");
         menu.star = new[] { "Stars0", "Stars1", "Stars2", "Stars3", "StarsLocked" }.Select(s => new Sprite(s)).ToArray();
         menu.lvlButtons = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            var button = menu.lvlButtons[i] = Make("LevelButton" + (i + 1), menu.LevelMenu.gameObject);
+            var button = menu.lvlButtons[i] = Scenes.Obj("LevelButton" + (i + 1), menu.LevelMenu.gameObject);
             button.AddComponent<Image>();
-            Make("Image", button).AddComponent<Image>();
-            Make("Text", button).AddComponent<Text>();
+            Scenes.Obj("Image", button).AddComponent<Image>();
+            Scenes.Obj("Text", button).AddComponent<Text>();
         }
-        menu.locationButtons = new[] { Make("Location1"), Make("Location2") };
-        menu.textLoading = Make("TextLoading", null, false);
+        menu.locationButtons = new[] { Scenes.Obj("Location1"), Scenes.Obj("Location2") };
+        menu.textLoading = Scenes.Off(Scenes.Obj("TextLoading"));
         menu.textLoading.AddComponent<Text>().enabled = false;
         menu.playerInfo = new PlayerData { LevelsMax = new[] { 3, 2 } };
         EngineHost.AddScene("level1", () => { });
@@ -502,10 +502,10 @@ public class MenuTests : Play
         {
             EngineHost.AddScene("AdsTest", () =>
             {
-                var ads = Make("TestAds").AddComponent<TestAds>();
+                var ads = Scenes.Obj("TestAds").AddComponent<TestAds>();
                 void Set(string field, object value) => typeof(TestAds).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ads, value);
-                Set("loadingPanel", Make("LoadingPanel", null, false));
-                Set("charText", Make("CharText").AddComponent<Text>());
+                Set("loadingPanel", Scenes.Off(Scenes.Obj("LoadingPanel")));
+                Set("charText", Scenes.Obj("CharText").AddComponent<Text>());
                 Set("bookId", "MenuTestBook");
             });
             Load("AdsTest");

@@ -41,13 +41,4 @@ public abstract class Play
 
     /// <summary>Whether an active object of that name is in the scene.</summary>
     protected static bool Shown(string name) => GameObject.Find(name) != null;
-
-    /// <summary>A new object under parent (or at the root), for a test's own scene.</summary>
-    protected static GameObject Make(string name, GameObject parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.parent = parent.transform;
-        go.SetActive(active);
-        return go;
-    }
 }

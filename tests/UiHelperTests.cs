@@ -7,20 +7,20 @@ public class UiHelperTests : Play
 {
     static void Helpers()
     {
-        var magazine = Make("Magazine", null, false);
-        Make("ShopSwitch").AddComponent<ShowHideMag>().mag = magazine;
-        var showHide = Make("ShowHide").AddComponent<ShowHide>();
+        var magazine = Scenes.Off(Scenes.Obj("Magazine"));
+        Scenes.Obj("ShopSwitch").AddComponent<ShowHideMag>().mag = magazine;
+        var showHide = Scenes.Obj("ShowHide").AddComponent<ShowHide>();
         showHide.menu = new[] { null, magazine };
-        showHide.btns = new[] { Make("ShopCloseButton") };
-        var choise = Make("Choise").AddComponent<ChoiseActivator>();
-        choise.toActive = Make("Chosen", null, false);
-        choise.toDeactive = Make("Offered");
-        Make("Ads").AddComponent<AdsActivator>().ads = new[] { Make("Banner", null, false), null };
-        Make("Cheats").AddComponent<CheatActivator>().cheats = new[] { null, Make("CheatPanel") };
-        var resized = Make("Resized");
+        showHide.btns = new[] { Scenes.Obj("ShopCloseButton") };
+        var choise = Scenes.Obj("Choise").AddComponent<ChoiseActivator>();
+        choise.toActive = Scenes.Off(Scenes.Obj("Chosen"));
+        choise.toDeactive = Scenes.Obj("Offered");
+        Scenes.Obj("Ads").AddComponent<AdsActivator>().ads = new[] { Scenes.Off(Scenes.Obj("Banner")), null };
+        Scenes.Obj("Cheats").AddComponent<CheatActivator>().cheats = new[] { null, Scenes.Obj("CheatPanel") };
+        var resized = Scenes.Obj("Resized");
         resized.transform.position = new Vector3(3, 1, 0);
-        Make("Resizer").AddComponent<Resizer>().btn = new[] { resized };
-        var bar = Make("Bar");
+        Scenes.Obj("Resizer").AddComponent<Resizer>().btn = new[] { resized };
+        var bar = Scenes.Obj("Bar");
         bar.AddComponent<Image>();
         bar.AddComponent<tgBar>();
     }
@@ -69,8 +69,8 @@ public class UiHelperTests : Play
     [Fact]
     public void SceneSwaperGoesToTheNextSceneAndFromTheLastToTheFirst()
     {
-        EngineHost.AddScene("SwapFirst", () => Make("Swaper").AddComponent<SceneSwaper>());
-        EngineHost.AddScene("SwapLast", () => Make("Swaper").AddComponent<SceneSwaper>());
+        EngineHost.AddScene("SwapFirst", () => Scenes.Obj("Swaper").AddComponent<SceneSwaper>());
+        EngineHost.AddScene("SwapLast", () => Scenes.Obj("Swaper").AddComponent<SceneSwaper>());
         Load("SwapFirst");
         Do("click Swaper NextScene");
         Assert.Equal("SwapLast", Application.loadedLevelName);
