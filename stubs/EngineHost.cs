@@ -155,13 +155,14 @@ namespace UnityEngine
         static void Triggers()
         {
             var colliders = Running().OfType<Collider>().Where(c => c.enabled).ToList();
+            var centers = colliders.Select(c => c.transform.TransformPoint(c.center)).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
                     if (a.gameObject == b.gameObject) continue;
-                    if (Vector3.Distance(a.transform.TransformPoint(a.center), b.transform.TransformPoint(b.center)) > a.radius + b.radius) continue;
+                    if (Vector3.Distance(centers[i], centers[j]) > a.radius + b.radius) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
                     SendTrigger(a, b);
