@@ -16,7 +16,10 @@ public static class Commands
         {
             case "click" when words.Length >= 3:
                 var rest = words[2].Split(' ', 2);
-                Find(words[1])?.SendMessage(rest[0], rest.Length > 1 ? rest[1] : null);
+                var target = Find(words[1]);
+                var button = target?.GetComponent<Button>();
+                if (button != null && !(button.enabled && button.interactable)) Console.WriteLine(words[1] + " is disabled");
+                else target?.SendMessage(rest[0], rest.Length > 1 ? rest[1] : null);
                 EngineHost.Frame();
                 break;
             case "slide" when words.Length == 3:
@@ -53,12 +56,12 @@ public static class Commands
         return found;
     }
 
-    /// <summary>The scene's name, then each active Text and TextMesh: object name and text.</summary>
+    /// <summary>The scene's name, then each active Text, TextMesh and Slider, and each Button that can't be pressed.</summary>
     public static string Screen()
     {
         var lines = new[] { "Scene: " + Application.loadedLevelName }.Concat(
-            UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c is Text t ? t.enabled : c is TextMesh)
-                .Select(c => c.name + ": " + (c is Text t ? t.text : ((TextMesh)c).text)));
+            UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c is Text t ? t.enabled : c is TextMesh || c is Slider || c is Button b && !(b.enabled && b.interactable))
+                .Select(c => c.name + ": " + (c is Text t ? t.text : c is TextMesh m ? m.text : c is Slider s ? s.value.ToString(CultureInfo.InvariantCulture) : "disabled")));
         return string.Join(Environment.NewLine, lines);
     }
 }

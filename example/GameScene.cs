@@ -47,6 +47,8 @@ public static partial class Scenes
         var select = Off(Obj("SelectScreen", ui));
         var table = Obj("MissionTable", select).AddComponent<RectTransform>();
         var timeFail = Off(Obj("TimeFailScreen", ui));
+        Label(pause, "Title", pause.name);
+        Label(timeFail, "Title", timeFail.name);
         var returnButton = Off(Obj("ReturnButton", select));
         var back = returnButton.AddComponent<ChoiseActivator>();
         back.toActive = game;
@@ -123,7 +125,7 @@ public static partial class Scenes
         var camera = Obj("Camera", player);
         camera.tag = "MainCamera";
         control.cam = camera.AddComponent<Camera>();
-        Obj("Optimizer", player).AddComponent<Optimizer>().Set(o => { o.on = true; o.gtag = "LOD"; o.sqrDist = 150 * 150; });
+        Obj("Optimizer", player).AddComponent<Optimizer>().Set(o => { o.on = true; o.gtag = "LOD"; o.sqrDist = 100 * 100; });
         cars[0] = player;
         for (int i = 1; i < 5; i++)
         {
@@ -244,11 +246,11 @@ public static partial class Scenes
         TriggerAt("BotOut", null, 78, 1, "botout").transform.position = OnLine(78, 25);
 
         // Trees and houses, culled by distance.
-        var bushes = Obj("Bushes").AddComponent<TreeOptimizator>();
+        var bushes = Obj("Bushes").AddComponent<TreeOptimizator>().Set(t => t.distDraw = 100);
         for (int i = 0; i < LinePoints; i += 5) At("Bush", bushes.gameObject, i, -10).AddComponent<Renderer>();
         for (int i = 0; i < LinePoints; i += 4) At("Tree", null, i, 15).tag = "TREE";
         for (int i = 0; i < LinePoints; i += 10) At("House", null, i, -20).tag = "LOD";
-        Obj("TreeCulling").AddComponent<treeopt>().Set(t => { t.player = player; t.dist = 200; });
+        Obj("TreeCulling").AddComponent<treeopt>().Set(t => { t.player = player; t.dist = 100; });
         var stationsRespawn = TriggerAt("StationsRespawn", null, 0, 2);
         stationsRespawn.transform.position = new Vector3(0, 0, 500);
         stationsRespawn.AddComponent<respawn>().prefab = missions.StationsPrefab;
@@ -293,7 +295,7 @@ public static partial class Scenes
         car.target = go;
         car.TrainObj = Obj(name + "Model", go);
         car.audiobrakes = Sound(go);
-        car.audiost = car.audiobrakes;
+        car.audiost = Sound(go);
         return go;
     }
 

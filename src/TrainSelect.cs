@@ -480,7 +480,7 @@ public static TrainSelect Instance
             }
         }
     }
-    void mag()
+    public void mag()
     {
         for (int index = 0; index < sliders.Length; index++)
         {

@@ -193,6 +193,8 @@ public class tgGame : MonoBehaviour
                     }
                 }
             }
+            TrainSelect.Instance.mag();
+            TrainSelect.Instance.SaveLocalData();
             btnShopOnOff(false);
         }
         else

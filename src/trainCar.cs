@@ -15,7 +15,7 @@ public class trainCar : MonoBehaviour
 	public AudioSource audiost;
 	int timesnd;
 	bool sndbrk;
-	bool playsndst;
+	bool playsndst = true;
 	public float enginepower;
 	public float acceleration;
 	public float capacity;

@@ -55,7 +55,7 @@ namespace UnityEngine
                 {
                     var p = line.Split('\t');
                     if (p.Length == 3)
-                        keys[p[1]] = p[0] == "i" ? int.Parse(p[2], CultureInfo.InvariantCulture) : float.Parse(p[2], CultureInfo.InvariantCulture);
+                        keys[p[1]] = p[0] == "i" ? (object)int.Parse(p[2], CultureInfo.InvariantCulture) : float.Parse(p[2], CultureInfo.InvariantCulture);
                 }
             return keys;
         }

@@ -51,7 +51,7 @@ public abstract class GamePlay : Play
 public class GameTests : GamePlay
 {
     [Fact]
-    public void Level_setup_builds_the_selected_train_with_its_wagons()
+    public void LevelSetupBuildsTheSelectedTrainWithItsWagons()
     {
         Global.TrainSelect = 2;
         LoadGame(wagons: 3);
@@ -64,7 +64,7 @@ public class GameTests : GamePlay
     }
 
     [Fact]
-    public void Wagon_chain_stops_at_the_wagon_count_and_reverse_turns_the_points()
+    public void WagonChainStopsAtTheWagonCountAndReverseTurnsThePoints()
     {
         foreach (int wagons in new[] { 2, 5 })
         {
@@ -78,7 +78,7 @@ public class GameTests : GamePlay
     }
 
     [Fact]
-    public void Saved_wagon_levels_raise_the_capacity_shown()
+    public void SavedWagonLevelsRaiseTheCapacityShown()
     {
         PlayerPrefs.SetInt("Trainlist10", 2);
         PlayerPrefs.SetInt("Trainlist20", 1);
@@ -89,7 +89,7 @@ public class GameTests : GamePlay
     }
 
     [Fact]
-    public void Saved_engine_and_brake_stats_make_the_train_faster_and_brake_harder()
+    public void SavedEngineAndBrakeStatsMakeTheTrainFasterAndBrakeHarder()
     {
         var speeds = new int[2];
         var runs = new float[2];
@@ -111,7 +111,7 @@ public class GameTests : GamePlay
     }
 
     [Fact]
-    public void Ads_show_on_pause_and_after_every_180_seconds_of_play()
+    public void AdsShowOnPauseAndAfterEvery180SecondsOfPlay()
     {
         LoadGame();
         Do("click Control PauseCall");
@@ -127,12 +127,14 @@ public class GameTests : GamePlay
     }
 
     [Fact]
-    public void Throttle_drives_the_train_along_the_line_and_full_brake_stops_it()
+    public void ThrottleDrivesTheTrainAlongTheLineAndFullBrakeStopsIt()
     {
         LoadGame();
         var sound = GameObject.Find("Train").GetComponent<AudioSource>();
         var cam = Camera.main;
+        var car = Player.GetComponent<trainCar>();
         Do("slide AccelerationSlider 1.5", "wait 3");
+        Assert.True(car.audiost.isPlaying && !car.audiobrakes.isPlaying);
         int early = Number("Speed");
         Do("wait 6");
         Assert.InRange(early, 1, Number("Speed") - 10);
@@ -143,11 +145,11 @@ public class GameTests : GamePlay
         Do("wait 2");
         Assert.Equal("Speed: 0km/h", Text("Speed"));
         Assert.Equal(stopped, Along(Player));
-        Assert.True(cam.fieldOfView <= 60.5f && sound.volume < 0.2f);
+        Assert.True(cam.fieldOfView <= 60.5f && sound.volume < 0.2f && car.audiobrakes.isPlaying);
     }
 
     [Fact]
-    public void Only_the_slider_minimum_is_the_stop_a_light_brake_lets_the_train_creep()
+    public void OnlyTheSliderMinimumIsTheStopALightBrakeLetsTheTrainCreep()
     {
         LoadGame();
         Do("slide AccelerationSlider 1.5", "wait 5", "slide AccelerationSlider -2.4");
@@ -164,7 +166,7 @@ public class GameTests : GamePlay
     }
 
     [Fact]
-    public void Choose_arrow_sends_the_train_round_the_branch_and_back_onto_the_line()
+    public void ChooseArrowSendsTheTrainRoundTheBranchAndBackOntoTheLine()
     {
         LoadGame();
         GameObject.Find("Station0").SetActive(false); // the train runs past the station
@@ -186,7 +188,7 @@ public class GameTests : GamePlay
     }
 
     [Fact]
-    public void Arrow_shows_only_after_the_ForwardC_mark_and_no_choice_keeps_the_main_line()
+    public void ArrowShowsOnlyAfterTheForwardCMarkAndNoChoiceKeepsTheMainLine()
     {
         LoadGame();
         Place(86);
@@ -204,7 +206,7 @@ public class GameTests : GamePlay
     }
 
     [Fact]
-    public void Cab_buttons_turn_the_camera_sound_the_horn_pause_and_quit()
+    public void CabButtonsTurnTheCameraSoundTheHornPauseAndQuit()
     {
         LoadGame();
         var cam = Camera.main.transform;
@@ -227,7 +229,7 @@ public class GameTests : GamePlay
     }
 
     [Fact]
-    public void Replay_restarts_the_level_with_the_saved_score_and_the_door_button_unloads()
+    public void ReplayRestartsTheLevelWithTheSavedScoreAndTheDoorButtonUnloads()
     {
         PlayerPrefs.SetInt("Score", 300);
         LoadGame();

@@ -1,5 +1,6 @@
 // Jobs 1-12 of the plan, menu part: the player acts in the example's Loading and MainMenu scenes by
 // typed commands; MenuManager, the debug keys and TestAds get small scenes of their own.
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -100,6 +101,7 @@ public class MenuTests : Play
         Assert.True(Shown("ShopPopup"));
         Do("click tgGame btnOptionsOnOff true");
         Assert.True(Shown("OptionsPopup"));
+        Assert.Contains("Title: OptionsPopup", Commands.Screen());
         Do("click tgGame btnOptionsOnOff false", "click tgGame btnLevelsOnOff true");
         Assert.False(Shown("OptionsPopup"));
         Assert.True(Shown("LevelsPopup"));
@@ -140,6 +142,7 @@ public class MenuTests : Play
     public void ShopNextFallsBackToTheLastOwnedTrainAndWagon()
     {
         PlayerPrefs.SetInt("store3", 1);
+        PlayerPrefs.SetFloat("Svalue33", 4);
         Load("MainMenu");
         Do("click tgGame btnStart", "click TrainSelect Next", "click TrainSelect Next", "click TrainSelect Next", "click tgGame ShopNext");
         Assert.Equal(3, Global.TrainSelect);
@@ -147,6 +150,7 @@ public class MenuTests : Play
         Do("click TrainSelect ChangeModeBuy false", "wait 0.5", "click TrainSelect Next", "click tgGame ShopNext");
         Assert.Equal(3, Global.TrainSelect);
         Assert.Equal(0, Global.VagonSelect);
+        Assert.Equal(4, Global.train[3].vagoncount);
     }
 
     [Fact]
@@ -172,15 +176,29 @@ public class MenuTests : Play
         Assert.Equal(0, Pref("sound"));
     }
 
-    [Fact]
-    public void SoundSavedOffStaysOffAtTheNextStart()
+    /// <summary>Runs the built example in the folder with the typed commands; its output.</summary>
+    static string RunExample(string folder, params string[] commands)
     {
-        PlayerPrefs.SetInt("sound", 0);
-        Load("MainMenu");
-        Do("wait 0.1", "click tgGame btnOptionsOnOff true");
-        Assert.Equal(0, AudioListener.volume);
-        Assert.Equal(0, Pref("sound"));
-        Assert.Equal("SoundOff", SpriteOf("SoundButton"));
+        var start = new ProcessStartInfo("dotnet", Path.Combine(System.AppContext.BaseDirectory, "Example.dll"))
+            { WorkingDirectory = folder, RedirectStandardInput = true, RedirectStandardOutput = true };
+        using var run = Process.Start(start);
+        run.StandardInput.Write(string.Join("\n", commands) + "\n");
+        string printed = run.StandardOutput.ReadToEnd();
+        run.WaitForExit();
+        return printed;
+    }
+
+    [Fact]
+    public void MoneyBoughtLinesAndSoundOffAreThereAtTheNextStart()
+    {
+        var folder = Directory.CreateTempSubdirectory().FullName;
+        RunExample(folder, "wait 3", "click tgGame btnStart", "click TrainSelect CheatMoney", "click TrainSelect CheatMoney", "click TrainSelect CheatMoney",
+            "click TrainSelect CheatMoney", "click tgGame LocationBuy 0", "click tgGame btnOptionsOnOff true", "slide SoundSlider 0", "quit");
+        var next = RunExample(folder, "wait 3", "click tgGame btnOptionsOnOff true", "click tgGame btnLocationsOnOff true", "screen", "quit");
+        Assert.Contains("ScoreText: 15000", next);
+        Assert.Contains("SoundSlider: 0", next);
+        Assert.DoesNotContain("FilyovskayaLineButton: disabled", next);
+        Assert.Contains("KalininskayLineButton: disabled", next);
     }
 
     [Fact]
@@ -191,7 +209,8 @@ public class MenuTests : Play
         Do("click tgGame btnLevelsOnOff true", "click tgGame LoadLevelButtons");
         Assert.Equal("1", Text("Level1Text"));
         Assert.Equal("", Text("Level2Text"));
-        Assert.False(Find("Level2").GetComponent<Button>().enabled);
+        Do("click Level2 LoadLevel");
+        Assert.Equal("MainMenu", Application.loadedLevelName);
         Do("click Level1 LoadLevel");
         Assert.Equal("Game", Application.loadedLevelName);
         Load("DebugLevel");

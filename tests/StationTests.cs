@@ -12,7 +12,7 @@ public class StationTests : GamePlay
     static string Visible => Commands.Screen();
 
     [Fact]
-    public void Signal_ahead_warns_and_passing_it_green_costs_nothing()
+    public void SignalAheadWarnsAndPassingItGreenCostsNothing()
     {
         PlayerPrefs.SetInt("Score", 1000);
         LoadGame();
@@ -24,7 +24,7 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void Signal_turns_red_after_blinking_then_green_and_only_red_costs_50()
+    public void SignalTurnsRedAfterBlinkingThenGreenAndOnlyRedCosts50()
     {
         PlayerPrefs.SetInt("Score", 1000);
         LoadGame();
@@ -49,7 +49,7 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void Speed_limit_zone_shows_the_limit_and_charges_for_speeding_until_its_end()
+    public void SpeedLimitZoneShowsTheLimitAndChargesForSpeedingUntilItsEnd()
     {
         PlayerPrefs.SetInt("Score", 1000);
         LoadGame();
@@ -69,7 +69,7 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void Speed_limit_holds_at_once_on_first_entry_and_after_five_blinking_seconds_later()
+    public void SpeedLimitHoldsAtOnceOnFirstEntryAndAfterFiveBlinkingSecondsLater()
     {
         LoadGame();
         var sign = GameObject.Find("SpeedLimitSign").GetComponent<Image>();
@@ -89,7 +89,7 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void Passing_gates_opens_them_and_the_first_closes_when_the_third_opens()
+    public void PassingGatesOpensThemAndTheFirstClosesWhenTheThirdOpens()
     {
         LoadGame();
         Do("slide AccelerationSlider 1.5", "wait 17");
@@ -99,7 +99,7 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void Gate_queue_holds_two_and_skips_a_gate_still_queued()
+    public void GateQueueHoldsTwoAndSkipsAGateStillQueued()
     {
         LoadGame();
         Place(52);
@@ -116,7 +116,7 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void Train_stops_at_the_station_is_paid_unloads_and_takes_the_next_mission()
+    public void TrainStopsAtTheStationIsPaidUnloadsAndTakesTheNextMission()
     {
         LoadGame(wagons: 3, seed: 2); // seen to leave an open mission whether or not the walker draws
         int cargo = MissionManager.Instance.CarriedgeCountS;
@@ -144,7 +144,7 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void Station_pays_only_once_stopped_and_an_overshoot_is_stopped_by_the_last_car()
+    public void StationPaysOnlyOnceStoppedAndAnOvershootIsStoppedByTheLastCar()
     {
         LoadGame();
         Do("slide AccelerationSlider 1.5");
@@ -158,7 +158,7 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void Missions_needing_more_wagons_than_the_train_has_are_blocked()
+    public void MissionsNeedingMoreWagonsThanTheTrainHasAreBlocked()
     {
         LoadGame(wagons: 2);
         Do("click Control MissionCall");
@@ -174,7 +174,7 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void Mission_timer_counts_down_and_running_out_shows_the_time_out_screen()
+    public void MissionTimerCountsDownAndRunningOutShowsTheTimeOutScreen()
     {
         LoadGame();
         Do("wait 0.1");

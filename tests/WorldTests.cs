@@ -9,7 +9,7 @@ public class WorldTests : GamePlay
     static Rover[] Out() => Object.FindObjectsOfType<Rover>().Where(r => r.enabled).ToArray();
 
     [Fact]
-    public void Yard_vehicles_come_out_as_the_train_nears_and_drive_about()
+    public void YardVehiclesComeOutAsTheTrainNearsAndDriveAbout()
     {
         LoadGame();
         Assert.Empty(Out());
@@ -23,7 +23,7 @@ public class WorldTests : GamePlay
     }
 
     [Fact]
-    public void Yard_spawns_only_30_to_130_units_from_the_train_outside_a_vehicles_zone_and_parks_the_rest()
+    public void YardSpawnsOnly30To130UnitsFromTheTrainOutsideAVehiclesZoneAndParksTheRest()
     {
         LoadGame();
         var yard = Object.FindObjectOfType<Yard>();
@@ -44,7 +44,7 @@ public class WorldTests : GamePlay
     }
 
     [Fact]
-    public void Passengers_walk_off_the_first_station_and_one_appears_once_the_train_is_away()
+    public void PassengersWalkOffTheFirstStationAndOneAppearsOnceTheTrainIsAway()
     {
         LoadGame();
         Assert.Equal(2, Object.FindObjectsOfType<AI>().Length);
@@ -59,7 +59,7 @@ public class WorldTests : GamePlay
     }
 
     [Fact]
-    public void Passenger_appears_only_beyond_100_units_and_the_exit_trigger_hides_the_waiting_ones()
+    public void PassengerAppearsOnlyBeyond100UnitsAndTheExitTriggerHidesTheWaitingOnes()
     {
         LoadGame();
         var spawn = GameObject.Find("PassengerSpawn").transform.position;
@@ -76,35 +76,27 @@ public class WorldTests : GamePlay
     }
 
     [Fact]
-    public void Houses_far_from_the_train_are_hidden_and_shown_again_as_it_passes()
+    public void HousesTreesAndBushesFarFromTheTrainAreHiddenAndShownAgainAsItPasses()
     {
         LoadGame();
         int[] Houses() => GameObject.FindGameObjectsWithTag("LOD").Select(h => (int)System.Math.Round(Along(h))).OrderBy(i => i).ToArray();
-        Object.FindObjectOfType<Optimizer>().sqrDist = 100 * 100; // the scene's 150 reaches every house
         Do("wait 0.5");
+        var trees = GameObject.FindGameObjectsWithTag("TREE");
         Assert.Equal(new[] { 20, 30, 40, 50, 60 }, Houses());
         Do("slide AccelerationSlider 1.5", "wait 22", "slide AccelerationSlider -2.5", "wait 20");
         Assert.Equal(new[] { 0, 60, 70, 80, 90 }, Houses());
-        Assert.InRange(GameObject.FindGameObjectsWithTag("TREE").Length, 1, 24);
-    }
-
-    [Fact]
-    public void Tree_culling_goes_round_every_tree_and_bushes_past_the_draw_distance_are_not_drawn()
-    {
-        LoadGame();
-        Do("wait 0.1");
-        var trees = GameObject.FindGameObjectsWithTag("TREE");
-        Object.FindObjectOfType<treeopt>().dist = 60;
-        Object.FindObjectOfType<TreeOptimizator>().distDraw = 40;
-        Do("wait 0.4");
-        Assert.All(trees, t => Assert.Equal(Vector3.Distance(t.transform.position, Player.transform.position) < 60, t.activeSelf));
+        var nearNow = GameObject.FindGameObjectsWithTag("TREE");
+        Assert.Contains(nearNow, t => !trees.Contains(t));
+        Assert.Contains(trees, t => !t.activeSelf);
+        Assert.All(trees.Concat(nearNow), t => Assert.Equal(Vector3.Distance(t.transform.position, Player.transform.position) < 100, t.activeSelf));
         var cam = Camera.main.transform.position;
-        Assert.All(Object.FindObjectsOfType<Renderer>().Where(r => r.name == "Bush"), b =>
-            Assert.Equal(new Vector3(b.transform.position.x - cam.x, 0, b.transform.position.z - cam.z).magnitude <= 40, b.enabled));
+        var bushes = Object.FindObjectsOfType<Renderer>().Where(r => r.name == "Bush").ToArray();
+        Assert.Contains(bushes, b => !b.enabled);
+        Assert.All(bushes, b => Assert.Equal(new Vector3(b.transform.position.x - cam.x, 0, b.transform.position.z - cam.z).magnitude <= 100, b.enabled));
     }
 
     [Fact]
-    public void Respawn_trigger_rebuilds_the_stations_for_the_updater_and_smoke_clears_after_its_life()
+    public void RespawnTriggerRebuildsTheStationsForTheUpdaterAndSmokeClearsAfterItsLife()
     {
         LoadGame();
         var before = GameObject.FindGameObjectWithTag("Stations");
@@ -122,7 +114,7 @@ public class WorldTests : GamePlay
     }
 
     [Fact]
-    public void Direction_triggers_set_the_side_and_the_map_camera_follows_the_train()
+    public void DirectionTriggersSetTheSideAndTheMapCameraFollowsTheTrain()
     {
         LoadGame();
         Do("slide AccelerationSlider 1.5", "wait 14");
@@ -138,7 +130,7 @@ public class WorldTests : GamePlay
     }
 
     [Fact]
-    public void Reverse_run_swaps_the_sides_and_the_back_map_turns_the_station_camera()
+    public void ReverseRunSwapsTheSidesAndTheBackMapTurnsTheStationCamera()
     {
         Global.reverse = true;
         LoadGame();
@@ -161,7 +153,7 @@ public class WorldTests : GamePlay
     }
 
     [Fact]
-    public void Station_names_split_into_lines_and_score_texts_face_the_camera()
+    public void StationNamesSplitIntoLinesAndScoreTextsFaceTheCamera()
     {
         LoadGame();
         var info = GameObject.Find("Station0").GetComponent<StationInfo>();
