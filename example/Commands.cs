@@ -18,7 +18,7 @@ public static class Commands
                 var rest = words[2].Split(' ', 2);
                 var target = Find(words[1]);
                 var button = target?.GetComponent<Button>();
-                if (button != null && !(button.enabled && button.interactable)) Console.WriteLine(words[1] + " is disabled");
+                if (button != null && !Pressable(button)) Console.WriteLine(words[1] + " is disabled");
                 else target?.SendMessage(rest[0], rest.Length > 1 ? rest[1] : null);
                 EngineHost.Frame();
                 break;
@@ -59,9 +59,18 @@ public static class Commands
     /// <summary>The scene's name, then each active Text, TextMesh and Slider, and each Button that can't be pressed.</summary>
     public static string Screen()
     {
-        var lines = new[] { "Scene: " + Application.loadedLevelName }.Concat(
-            UnityEngine.Object.FindObjectsOfType<Component>().Where(c => c is Text t ? t.enabled : c is TextMesh || c is Slider || c is Button b && !(b.enabled && b.interactable))
-                .Select(c => c.name + ": " + (c is Text t ? t.text : c is TextMesh m ? m.text : c is Slider s ? s.value.ToString(CultureInfo.InvariantCulture) : "disabled")));
+        var shown = UnityEngine.Object.FindObjectsOfType<Component>().Select(c => (c.name, value: c switch
+        {
+            Text t when t.enabled => t.text,
+            TextMesh m => m.text,
+            Slider s => s.value.ToString(CultureInfo.InvariantCulture),
+            Button b when !Pressable(b) => "disabled",
+            _ => null
+        }));
+        var lines = new[] { "Scene: " + Application.loadedLevelName }.Concat(shown.Where(c => c.value != null).Select(c => c.name + ": " + c.value));
         return string.Join(Environment.NewLine, lines);
     }
+
+    /// <summary>Whether the engine would send a press to the button.</summary>
+    static bool Pressable(Button button) => button.enabled && button.interactable;
 }

@@ -47,8 +47,7 @@ public static partial class Scenes
         var select = Off(Obj("SelectScreen", ui));
         var table = Obj("MissionTable", select).AddComponent<RectTransform>();
         var timeFail = Off(Obj("TimeFailScreen", ui));
-        Label(pause, "Title", pause.name);
-        Label(timeFail, "Title", timeFail.name);
+        Titles(pause, timeFail);
         var returnButton = Off(Obj("ReturnButton", select));
         var back = returnButton.AddComponent<ChoiseActivator>();
         back.toActive = game;

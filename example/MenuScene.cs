@@ -26,8 +26,7 @@ public static partial class Scenes
         game.popupLose = Off(Obj("LosePopup", canvas));
         typeof(tgGame).GetField("loadingCanvas", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(game, Obj("LoadingCanvas", canvas));
         game.LocationLoading = Off(Obj("LocationLoading", canvas));
-        foreach (var popup in new[] { game.popupMainMenu, game.popupOptions, game.popupLocation, game.popupPause, game.popupWin, game.popupLose })
-            Label(popup, "Title", popup.name);
+        Titles(game.popupMainMenu, game.popupOptions, game.popupLocation, game.popupPause, game.popupWin, game.popupLose);
 
         game.imgSoundBtn = Add<Image>(game.popupOptions, "SoundButton");
         game.spSoundOn = new Sprite("SoundOn");

@@ -42,6 +42,12 @@ public static partial class Scenes
         return t;
     }
 
+    /// <summary>A "Title" text in each popup or screen, showing its name, so that the screen tells which is open.</summary>
+    internal static void Titles(params GameObject[] popups)
+    {
+        foreach (var popup in popups) Label(popup, "Title", popup.name);
+    }
+
     /// <summary>The object, made inactive.</summary>
     public static GameObject Off(GameObject go)
     {
