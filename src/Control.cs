@@ -195,11 +195,11 @@ public class Control : MonoBehaviour
             }
             else if (accelerationT < acceleration)
             {
-                accelerationT = accelerationT + accelerationD;
+                accelerationT = Mathf.Min(accelerationT + accelerationD, acceleration);
             }
             else if (accelerationT > acceleration)
             {
-                accelerationT = accelerationT - accelerationD;
+                accelerationT = Mathf.Max(accelerationT - accelerationD, acceleration);
             }
         }
         else
@@ -209,11 +209,11 @@ public class Control : MonoBehaviour
             }
             else if (accelerationT < acceleration)
             {
-                accelerationT = accelerationT + accelerationD * 2;
+                accelerationT = Mathf.Min(accelerationT + accelerationD * 2, acceleration);
             }
             else if (accelerationT > acceleration)
             {
-                accelerationT = accelerationT - accelerationD * 2;
+                accelerationT = Mathf.Max(accelerationT - accelerationD * 2, acceleration);
             }
         }
     }
@@ -513,6 +513,7 @@ public class Control : MonoBehaviour
                 snd1.Play();
                 playsnd = true;
             }
+            playsnd = true;
         }
 
         cam.nearClipPlane = 0.3f;

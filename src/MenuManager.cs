@@ -148,7 +148,7 @@ public class MenuManager : MonoBehaviour
 			else
 			{
 				int starsCount = 0;
-				string s = "lvl0_" + (i + 1);
+				string s = "lvl" + locNum + "_" + (i + 1);
 				if (PlayerPrefs.HasKey (s)) 
 				{
 					starsCount = PlayerPrefs.GetInt (s);

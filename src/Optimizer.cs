@@ -36,7 +36,7 @@ public class Optimizer : MonoBehaviour {
 
 	void Update( )
 	{
-		if(on)
+		if(on && g.Length > 0)
 		{
 			x++;
 			if(x >= g.Length)

@@ -33,12 +33,13 @@ public class ShopPanel : MonoBehaviour {
                 ind += 10;
                 if(ind > 100) ind = 100;
                 PlayerPrefs.SetInt("TrainBrakes", ind);
+                GameObject.Find("TextScore").GetComponent<Text>().text = "$" + PlayerPrefs.GetInt("Score");
             }
         }
     }
 
     void Update() {
-        if(ind >= 100 || PlayerPrefs.GetInt("Score") < 100) {
+        if(ind >= 100 || PlayerPrefs.GetInt("Score") < 100 * type) {
             btnBuy.GetComponent<Image>().color = new Color(1, 1, 1, 0.333f);
         } else {
             btnBuy.GetComponent<Image>().color = new Color(1, 1, 1, 1);

@@ -36,7 +36,7 @@ public class StationDoor : MonoBehaviour
             }
             else
             {
-                float newXNegative = rotationNegative.x + Time.deltaTime * speed;
+                float newXNegative = (rotationNegative.x > 180 ? rotationNegative.x - 360 : rotationNegative.x) + Time.deltaTime * speed;
                 float newXPositive = rotationPositive.x - Time.deltaTime * speed;
 
                 if (newXNegative > 0 || newXPositive < 0)

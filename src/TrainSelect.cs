@@ -131,7 +131,7 @@ public static TrainSelect Instance
                 {
                     buttonPrev.SetActive(false);
                 }
-                StartCoroutine(MoveCam(pos1.position, Vagons[indexVagon].transform));
+                StartCoroutine(MoveCam(pos1.position, trains[indexTrain].transform));
             }
             else
             {
@@ -230,6 +230,10 @@ public static TrainSelect Instance
                 {
                     if (i == Global.TrainSelect)
                     {
+                        for (int j = 0; j < sliders.Length; j++)
+                        {
+                            sliders[j].interactable = true;
+                        }
                         Buy.SetActive(false);
                         Play.SetActive(true);
                     }

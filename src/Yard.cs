@@ -77,7 +77,7 @@ public class Yard : MonoBehaviour
         if (oldTarget == null || achieved)
         {
             return (validTrans.OrderBy(
-                tr => Vector3.Distance(tr.position, rover.position))).ElementAt(UnityEngine.Random.Range(1, Mathf.Min(3, validTrans.Count())));
+                tr => Vector3.Distance(tr.position, rover.position))).ElementAt(UnityEngine.Random.Range(Mathf.Min(1, validTrans.Count() - 1), Mathf.Min(3, validTrans.Count())));
 
         }
 

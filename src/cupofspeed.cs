@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class cupofspeed : MonoBehaviour {
     public float[] speedmax;
-    public float time = 0;
+    public float time = 5;
 	float tick;
     public UnityEngine.UI.Image engine;
     public bool first;

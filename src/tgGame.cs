@@ -469,7 +469,7 @@ public class tgGame : MonoBehaviour
 
     public void Save()
     {
-		PlayerPrefs.SetInt("scores", PlayerPrefs.GetInt("scores") + scoresOnCurrentLevel);
+		PlayerPrefs.Save();
     }
 
     public void btnSoundOnOff()
@@ -487,6 +487,7 @@ public class tgGame : MonoBehaviour
             imgSoundBtn.sprite = spSoundOff;
             AudioListener.volume = 0;
         }
+        if (isMainMenu) sliderSound.value = AudioListener.volume;
     }
 
     public void btnSoundSet(int x)

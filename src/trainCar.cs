@@ -454,7 +454,7 @@ public class trainCar : MonoBehaviour
                 if (other.tag == "WP" && FrontOrBack == true )
                 {
                     i = 0;
-                    if (Random.Range(0, 2) == 1)
+                    if (Random.Range(0, 2) == 1 && other.GetComponent<PathPoint>().Wpnext.Length > 1)
                     {
                         path = Train.Instance.MadeNewPath(other.GetComponent<PathPoint>().Wpnext[1], other.GetComponent<PathPoint>().RightDir);
                     }

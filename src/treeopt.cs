@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 public class treeopt : MonoBehaviour
 {
@@ -47,7 +48,7 @@ public class treeopt : MonoBehaviour
     {
         if (gos.Length > 1000)
         {
-            gos = GameObject.FindGameObjectsWithTag("TREE");
+            gos = gos.Where(g => g != null).Union(GameObject.FindGameObjectsWithTag("TREE")).ToArray();
             Debug.Log(gos.Length);
         }
 

@@ -63,7 +63,12 @@ namespace UnityEngine
         static void Set(string key, object value)
         {
             Keys()[key] = value;
-            System.IO.File.WriteAllLines(File, keys.Select(k =>
+            Save();
+        }
+
+        public static void Save()
+        {
+            System.IO.File.WriteAllLines(File, Keys().Select(k =>
                 (k.Value is int ? "i\t" : "f\t") + k.Key + "\t" + Convert.ToString(k.Value, CultureInfo.InvariantCulture)));
         }
 

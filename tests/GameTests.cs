@@ -188,6 +188,23 @@ public class GameTests : GamePlay
     }
 
     [Fact]
+    public void BotTrainGoesOnFromAWaypointWithOneWayOut()
+    {
+        LoadGame();
+        var bot = GameObject.Find("BotTrain");
+        var end = GameObject.Find("BranchEnd");
+        end.GetComponent<PathPoint>().Wpnext = new[] { end.GetComponent<PathPoint>().Wpnext[0] };
+        for (int n = 0; n < 10; n++)
+        {
+            bot.transform.position = Scenes.OnLine(41);
+            Do("wait 0.02");
+            bot.transform.position = end.transform.position;
+            Do("wait 0.02");
+        }
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
     public void ArrowShowsOnlyAfterTheForwardCMarkAndNoChoiceKeepsTheMainLine()
     {
         LoadGame();

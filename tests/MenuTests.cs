@@ -157,7 +157,9 @@ public class MenuTests : Play
     public void SoundFollowsTheSliderInTheMenuAndTheButtonInALevel()
     {
         Load("MainMenu");
-        Do("click tgGame btnOptionsOnOff true", "slide SoundSlider 0");
+        Do("click tgGame btnSoundOnOff", "wait 0.02");
+        Assert.Equal(0, Pref("sound"));
+        Do("click tgGame btnSoundOnOff", "click tgGame btnOptionsOnOff true", "slide SoundSlider 0");
         Assert.Equal(0, AudioListener.volume);
         Assert.Equal(0, Pref("sound"));
         Assert.Equal("SoundOff", SpriteOf("SoundButton"));
@@ -241,6 +243,7 @@ public class MenuTests : Play
             Assert.Equal(stars, Pref("levelStars1"));
             Assert.Equal(opened, Pref("levelOpened"));
         }
+        Assert.Equal(699, Pref("scores"));
         PlayerPrefs.SetInt("levelCurrent", 2);
         Do("click tgGame WinWithStars 0");
         Assert.Equal(1, Pref("levelStars2"));
@@ -428,9 +431,11 @@ public class MenuTests : Play
     public void EachLocationHasItsOwnLevelLimitAndSurvival()
     {
         PlayerPrefs.SetInt("LevelEnded1", 5);
+        PlayerPrefs.SetInt("lvl1_1", 3);
         EngineHost.AddScene("Locations", Locations);
         Load("Locations");
         Do("click MenuManager SelectLocation 1");
+        Assert.Equal("Stars3", SpriteOf("LevelButton1", "Image"));
         Assert.Equal(new[] { "Unlocked", "Unlocked", "Blocked" }, new[] { 1, 2, 3 }.Select(i => SpriteOf("LevelButton" + i)));
         Do("click MenuManager LoadLevel 3");
         Assert.Equal("Locations", Application.loadedLevelName);

@@ -53,12 +53,12 @@ public class StationTests : GamePlay
     {
         PlayerPrefs.SetInt("Score", 1000);
         LoadGame();
-        // Speeding costs 100 on every 400th frame: start in step with them.
-        while (Time.frameCount % 400 != 0) Do("wait 0.02");
+        // Speeding costs 100 on every 400th frame: start so that one falls after the five warning seconds.
+        while (Time.frameCount % 400 != 250) Do("wait 0.02");
         Do("slide AccelerationSlider 1.5", "wait 14");
         int limit = int.Parse(Text("SpeedLimit").Substring(12).Replace("km/h", ""));
         Assert.True(limit is 40 or 50 && GameObject.Find("SpeedLimitSign").GetComponent<Image>().enabled);
-        Do("wait 3");
+        Do("wait 6");
         Assert.Matches(@"^\d+km/h$", Text("Speed"));
         Assert.Equal("Score: 900", Text("Score"));
         Assert.Equal("speed limit penalty", Text("Penalty"));
@@ -69,12 +69,12 @@ public class StationTests : GamePlay
     }
 
     [Fact]
-    public void SpeedLimitHoldsAtOnceOnFirstEntryAndAfterFiveBlinkingSecondsLater()
+    public void SpeedLimitHoldsAfterFiveBlinkingSecondsOnEachEntry()
     {
         LoadGame();
         var sign = GameObject.Find("SpeedLimitSign").GetComponent<Image>();
         Place(48);
-        Assert.True(sign.enabled && Train.Instance.speedmax < 300);
+        Assert.True(sign.enabled && Train.Instance.speedmax == 300);
         Place(60);
         Assert.True(!sign.enabled && Train.Instance.speedmax == 300);
         Assert.DoesNotContain("Speedlimit", Visible);
@@ -108,6 +108,7 @@ public class StationTests : GamePlay
         Do("wait 1.5");
         Assert.True(Open(52) && Open(57) && !Open(62));
         Place(62);
+        Assert.True(Open(52));
         Do("wait 1.5");
         Assert.True(!Open(52) && Open(57) && Open(62));
         Place(52);

@@ -12,14 +12,18 @@ public class WorldTests : GamePlay
     public void YardVehiclesComeOutAsTheTrainNearsAndDriveAbout()
     {
         LoadGame();
+        Object.FindObjectOfType<Yard>().maxRovers = 3;
         Assert.Empty(Out());
         Do("slide AccelerationSlider 1.5", "wait 16");
         var rovers = Out();
-        Assert.Equal(2, rovers.Length);
+        Assert.Equal(3, rovers.Length);
         Assert.All(rovers, r => Assert.Equal("AllRovers", r.transform.parent.name));
         var at = rovers.Select(r => r.transform.position).ToArray();
         Do("wait 10");
         Assert.Contains(rovers, r => Vector3.Distance(r.transform.position, at[System.Array.IndexOf(rovers, r)]) > 1);
+        rovers[0].transform.position = rovers[0].target.position;
+        Do("wait 0.02");
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 
     [Fact]
@@ -93,6 +97,32 @@ public class WorldTests : GamePlay
         var bushes = Object.FindObjectsOfType<Renderer>().Where(r => r.name == "Bush").ToArray();
         Assert.Contains(bushes, b => !b.enabled);
         Assert.All(bushes, b => Assert.Equal(new Vector3(b.transform.position.x - cam.x, 0, b.transform.position.z - cam.z).magnitude <= 100, b.enabled));
+    }
+
+    [Fact]
+    public void TreesHiddenFarAwayComeBackInAForestOfOverAThousand()
+    {
+        GameObject player = null;
+        var far = new System.Collections.Generic.List<GameObject>();
+        EngineHost.AddScene("Forest", () =>
+        {
+            player = Scenes.Obj("Player");
+            for (int i = 0; i < 4000; i++)
+            {
+                var tree = Scenes.Obj("Tree", null, i % 2 * 200);
+                tree.tag = "TREE";
+                if (i % 2 == 1) far.Add(tree);
+            }
+            var culling = Scenes.Obj("TreeCulling").AddComponent<treeopt>();
+            culling.player = player;
+            culling.dist = 100;
+        });
+        Load("Forest");
+        Do("wait 0.1");
+        Assert.DoesNotContain(far, t => t && t.activeSelf);
+        player.transform.position = new Vector3(200, 0, 0);
+        Do("wait 3");
+        Assert.Contains(far, t => t && t.activeSelf);
     }
 
     [Fact]
