@@ -277,7 +277,7 @@ public static partial class Scenes
         junction.LeftDir = junction.RightDir = true;
         var back = TriggerAt("BranchEnd", line, 0, 2, "WP").AddComponent<PathPoint>();
         back.transform.position = OnLine(LinePoints - 1 + 1, 8 * (float)Math.Sin(Math.PI / 2));
-        back.Wpnext = new[] { points, points };
+        back.Wpnext = new[] { points };
         back.LeftDir = back.RightDir = true;
         return EngineHost.MakePrefab(line);
     }

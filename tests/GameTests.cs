@@ -193,7 +193,6 @@ public class GameTests : GamePlay
         LoadGame();
         var bot = GameObject.Find("BotTrain");
         var end = GameObject.Find("BranchEnd");
-        end.GetComponent<PathPoint>().Wpnext = new[] { end.GetComponent<PathPoint>().Wpnext[0] };
         for (int n = 0; n < 10; n++)
         {
             bot.transform.position = Scenes.OnLine(41);
