@@ -1,5 +1,5 @@
-// The "Game" scene (PLAN section 6, jobs 7, 8, 12, 14, 15, 16, 20): the train is set up, driven and
-// steered through the junction by typed commands. GamePlay holds what the Game tests share.
+// The "Game" scene: the train is set up, driven and steered through the junction by typed commands.
+// GamePlay holds what the Game tests share.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -1,5 +1,5 @@
-// Jobs 1-12 of the plan, menu part: the player acts in the example's Loading and MainMenu scenes by
-// typed commands; MenuManager, the debug keys and TestAds get small scenes of their own.
+// The menu part: the player acts in the example's Loading and MainMenu scenes by typed commands;
+// MenuManager, the debug keys and TestAds get small scenes of their own.
 using System.Diagnostics;
 using System.IO;
 using System.Linq;

@@ -1,5 +1,5 @@
-// The "Game" scene along the line (PLAN section 6, jobs 17, 18, 19, 21): the signal, the speed-limit
-// zone, the station gates and the station stop with its missions.
+// The "Game" scene along the line: the signal, the speed-limit zone, the station gates and the
+// station stop with its missions.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Job 13: the UI helpers, each in a small scene of its own making.
+// The UI helpers, each in a small scene of its own making.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

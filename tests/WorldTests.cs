@@ -1,5 +1,5 @@
-// The "Game" scene around the line (PLAN section 6, jobs 22 to 25): the yard's vehicles, passengers,
-// culling and streaming, direction and map.
+// The "Game" scene around the line: the yard's vehicles, passengers, culling and streaming,
+// direction and map.
 using System.Linq;
 using UnityEngine;
 using Xunit;
