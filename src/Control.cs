@@ -244,7 +244,6 @@ public class Control : MonoBehaviour
             score = 0;
         PlayerPrefs.SetInt("Score", score);
         Instance.scoreText.text = "Score: " + score;
-        var currentScene = Application.loadedLevelName;
     }
 
     public static void ChangeCapacity(int sc)
@@ -260,8 +259,6 @@ public class Control : MonoBehaviour
         if (Train.Instance.CurrCapacity < 0f)
             Train.Instance.CurrCapacity = 0;
         Instance.Capacity.text = "Capacity: " + Train.Instance.CurrCapacity + " / " + Train.Instance.Capacity;
-
-        var currentScene = Application.loadedLevelName;
     }
 
     public void PauseCall()
@@ -308,8 +305,8 @@ public class Control : MonoBehaviour
         if (timeradd > 0)
         {
             timeradd -= Time.deltaTime;
-            Instance.scoreTextadd.color = new Color(1, 1, 1, timeradd * 1);
-            Instance.scoreTextpenalty.color = new Color(1, 1, 1, timeradd * 1);
+            Instance.scoreTextadd.color = new Color(1, 1, 1, timeradd);
+            Instance.scoreTextpenalty.color = new Color(1, 1, 1, timeradd);
         }
         else
         {
@@ -319,7 +316,7 @@ public class Control : MonoBehaviour
         if (timerchange > 0)
         {
             timerchange -= Time.deltaTime;
-            Instance.CapacityChange.color = new Color(1, 1, 1, timerchange * 1);
+            Instance.CapacityChange.color = new Color(1, 1, 1, timerchange);
         }
         else
         {
@@ -639,7 +636,7 @@ public class Control : MonoBehaviour
         StartCoroutine(MoveCam(VagonsCamera[i].transform.position, center.transform));
         var text = Instantiate(ScoreTextprefab,
             center.transform.position + center.transform.up * 2,
-            Quaternion.Euler(0, 320, 0)) as GameObject;
+            Quaternion.Euler(0, 320, 0));
         if (i >= MissionManager.Instance.CarriedgeCountS + 1)
         {
             text.GetComponent<Pscore>().shadow.text = "+0";
@@ -730,7 +727,7 @@ public class Control : MonoBehaviour
         StartCoroutine(GoNext());
         var text = Instantiate(ScoreTextprefab,
             center.transform.position + center.transform.up * 2,
-            Quaternion.Euler(0, 320, 0)) as GameObject;
+            Quaternion.Euler(0, 320, 0));
         text.GetComponent<Pscore>().shadow.text = "GO";
         text.GetComponent<Pscore>().white.text = "GO";
         endMiss = false;

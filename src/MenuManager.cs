@@ -45,9 +45,9 @@ public class MenuManager : MonoBehaviour
 
 	private void SelectMenu(int i)
 	{
-		LevelMenu.gameObject.SetActive (i == 2 ? true : false);
-		LocationsMenu.gameObject.SetActive (i == 1 ? true : false);
-		MainMenu.gameObject.SetActive (i == 0 ? true : false);
+		LevelMenu.gameObject.SetActive (i == 2);
+		LocationsMenu.gameObject.SetActive (i == 1);
+		MainMenu.gameObject.SetActive (i == 0);
 	}
 
 	private void LoadPlayerData()

@@ -85,14 +85,14 @@ public class MissionManager : MonoBehaviour {
 	public void ChangeRewardAndTime() {
 		int forRemove = 0;
 		for(int i = 0; i < Stations.Length; i++) {
-			CargoCount[i] = (int)Random.Range(1, Global.train[Global.TrainSelect].vagoncount + 1);
+			CargoCount[i] = Random.Range(1, Global.train[Global.TrainSelect].vagoncount + 1);
 			if(Global.train[Global.TrainSelect].vagoncount > 5)
 			if(CargoCount[i] > 5)
 			CargoCount[i] = 5;
 			if(CargoCount[i] > Global.train[Global.TrainSelect].vagoncount - 1)
 				forRemove++;
 			if(forRemove > 3)
-				CargoCount[i] = (int)Random.Range(1, Global.train[Global.TrainSelect].vagoncount);
+				CargoCount[i] = Random.Range(1, Global.train[Global.TrainSelect].vagoncount);
 			
 			Reward[i] = BaseReward + ((Control.Instance.trainCar.transform.position - Stations[i].transform.position).magnitude * Random.Range(50,120)) * Mathf.Pow(RewardCoaf, 14) + CargoCount[i] * rewardForCarriege;
 			time[i] = 9999;

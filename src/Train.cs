@@ -44,7 +44,6 @@ public class Train : MonoBehaviour
     {
         snd = GetComponent<AudioSource>();
         speedmax = 300;
-        MyComparer wah = new MyComparer();
         path4train = GameObject.Find("Line1WayPointsGroup").GetComponentsInChildren<Transform>();
         path = new Transform[path4train.Length - 1];
         for (int j = 0; j < path4train.Length - 1; j++)

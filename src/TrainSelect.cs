@@ -493,14 +493,12 @@ public static TrainSelect Instance
         }
         for (int i = 0; i < money.Length; i++)
         {
-            float temp = 0;
             var level = (int)PlayerPrefs.GetFloat("Svalue" + Global.TrainSelect + i, 0) + 1;
-            temp += Mathf.Round(Mathf.Pow(Mathf.Pow(level, 0.25f), level / 1.5f) * coastModificator[i]);
-            cost[i] = temp;
+            cost[i] = Mathf.Round(Mathf.Pow(Mathf.Pow(level, 0.25f), level / 1.5f) * coastModificator[i]);
            if (sliders[i].value < sliders[i].maxValue)
             {
                 buybutton[i].SetActive(true);
-                money[i].text = temp.ToString();
+                money[i].text = cost[i].ToString();
             }
             else
             {

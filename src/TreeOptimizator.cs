@@ -40,7 +40,7 @@ public class TreeOptimizator : MonoBehaviour {
 	{
 		this.vector.x = a.x - b.x;
 		this.vector.y = a.y - b.y;
-		return (float)System.Math.Sqrt((double)(this.vector.x * this.vector.x + this.vector.y * this.vector.y));
+		return (float)System.Math.Sqrt(this.vector.x * this.vector.x + this.vector.y * this.vector.y);
 	}
 	public class TreeOpti
 	{

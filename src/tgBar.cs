@@ -19,7 +19,7 @@ public class tgBar : MonoBehaviour {
 		} else if (current < 0) {
 			current = 0;
 		}
-		img.fillAmount = ((float)current) / ((float)max);
+		img.fillAmount = (float)current / max;
 	}
 
 	public void Set(int x) {

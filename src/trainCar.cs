@@ -59,7 +59,7 @@ public class trainCar : MonoBehaviour
 
 		for (int i=0;i< trainScr.path.Length - 1;i++)
 			{
-				trainScr.path[i].transform.LookAt(trainScr.path[i + 1]);
+				trainScr.path[i].LookAt(trainScr.path[i + 1]);
 			}
 			path = trainScr.path;
 		myTr = transform;
@@ -101,11 +101,11 @@ public class trainCar : MonoBehaviour
 							trains[i].SetActive(false);
 						}
 					}
-					transform.position = trainScr.path[i].transform.position;
+					transform.position = trainScr.path[i].position;
 					InitScript.Instance.endTrain[indexer + 1] = endOfTrain;
 					transform.LookAt(trainScr.path[i + 1]);
 					TrainObj.transform.position = transform.position;
-					TrainObj.transform.LookAt(path[i-(((indexer + 1)*(6))-0)].transform);
+					TrainObj.transform.LookAt(path[i-(indexer + 1)*6]);
 					InitScript.Instance.InitNextBonusTrain(indexer);
 				}
 				else
@@ -129,7 +129,7 @@ public class trainCar : MonoBehaviour
 
 							transform.LookAt(trainScr.path[i +1]);
 							TrainObj.transform.position = transform.position;
-							TrainObj.transform.LookAt(path[i-((indexer + 1)*(4)-0)].transform);
+							TrainObj.transform.LookAt(path[i-(indexer + 1)*4]);
 							InitScript.Instance.InitNextBonusTrain(indexer);
 						}
 						else
@@ -139,7 +139,7 @@ public class trainCar : MonoBehaviour
 							transform.LookAt(trainScr.path[i +1]);
 							TrainObj.transform.position = transform.position;
 							
-							TrainObj.transform.LookAt(path[i-((indexer + 1) * (4)-0)].transform);
+							TrainObj.transform.LookAt(path[i-(indexer + 1) * 4]);
 							if ((InitScript.Instance.endTrain.Length - 1)>indexer&&indexer<Global.train[Global.TrainSelect].vagoncount)
 							{
 								InitScript.Instance.InitNextTrain(indexer);
@@ -284,7 +284,7 @@ public class trainCar : MonoBehaviour
 				{
 					transform.position = Vector3.MoveTowards(
 	transform.position, path[i].position, Control.Instance.enginepower * (speedLerpN + 2.5f));
-					TrainObj.transform.localPosition = myTr.transform.localPosition;
+					TrainObj.transform.localPosition = myTr.localPosition;
 					TrainObj.transform.LookAt(bonustranform.transform);
 				}
 			}
@@ -409,11 +409,11 @@ public class trainCar : MonoBehaviour
 					Control.Instance.SemaforAtt.enabled = true;
 				}
 			}
-			if (other.CompareTag("Doors") == true)
+			if (other.CompareTag("Doors"))
 			{
 				DoorManager.Instance.TrainTrigger(other.gameObject);
 			}
-			if (other.CompareTag("Activator") == true)
+			if (other.CompareTag("Activator"))
 			{
 				other.GetComponent<ChoiseActivator>().ActivateChoises();
 			}
@@ -451,7 +451,7 @@ public class trainCar : MonoBehaviour
             {
                 if(other.name == "Forward") { FrontOrBack = true; }
                 if (other.name == "Back") { FrontOrBack = false; }
-                if (other.tag == "WP" && FrontOrBack == true )
+                if (other.tag == "WP" && FrontOrBack )
                 {
                     i = 0;
                     if (Random.Range(0, 2) == 1 && other.GetComponent<PathPoint>().Wpnext.Length > 1)
