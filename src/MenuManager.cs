@@ -33,11 +33,11 @@ public class MenuManager : MonoBehaviour
 
 		if (PlayerPrefs.HasKey ("levels")) {
 			if (PlayerPrefs.GetInt ("levels", 0) == 1) {
-				SelectMenu (2);
+				SelectMenu (levelsSelector);
 				UpdateStars (lvlButtons.Length);
 				PlayerPrefs.SetInt ("levels", 0);
 			} else {
-				SelectMenu (0);
+				SelectMenu (mainMenuSelector);
 			}
 		}
 
@@ -45,9 +45,9 @@ public class MenuManager : MonoBehaviour
 
 	private void SelectMenu(int i)
 	{
-		LevelMenu.gameObject.SetActive (i == 2);
-		LocationsMenu.gameObject.SetActive (i == 1);
-		MainMenu.gameObject.SetActive (i == 0);
+		LevelMenu.gameObject.SetActive (i == levelsSelector);
+		LocationsMenu.gameObject.SetActive (i == locationsSelector);
+		MainMenu.gameObject.SetActive (i == mainMenuSelector);
 	}
 
 	private void LoadPlayerData()
