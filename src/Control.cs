@@ -268,8 +268,8 @@ public class Control : MonoBehaviour
         GameScreen.SetActive(false);
         TimeFailScreen.SetActive(false);
 
-        var sound = FindObjectOfType<Train>();
-        sound.GetComponent<AudioSource>().enabled = false;
+        var train = FindObjectOfType<Train>();
+        train.GetComponent<AudioSource>().enabled = false;
         GBNHZshow.Instance.Show("pause");
 
         Time.timeScale = 0;
@@ -280,8 +280,8 @@ public class Control : MonoBehaviour
         firststation = false;
 
         Pause = true;
-        var sound = FindObjectOfType<Train>();
-        sound.GetComponent<AudioSource>().enabled = false;
+        var train = FindObjectOfType<Train>();
+        train.GetComponent<AudioSource>().enabled = false;
         GameScreen.SetActive(false);
         SelectScreen.SetActive(true);
         TimeFailScreen.SetActive(false);
@@ -541,8 +541,8 @@ public class Control : MonoBehaviour
         Time.timeScale = 1;
         CameraMapGame.SetActive(true);
         CameraMapPause.SetActive(false);
-        var sound = FindObjectOfType<Train>();
-        sound.GetComponent<AudioSource>().enabled = true;
+        var train = FindObjectOfType<Train>();
+        train.GetComponent<AudioSource>().enabled = true;
     }
 
     public void QuitButton()
@@ -735,21 +735,21 @@ public class Control : MonoBehaviour
         Instance.Miss_Stop = false;
     }
 
-    public GameObject closedbot(GameObject[] obj, GameObject ob)
+    public GameObject ClosestBot(GameObject[] bots, GameObject origin)
     {
         var closestdist = 10000.0f;
-        if (obj.Length > 0)
+        if (bots.Length > 0)
         {
-            var closest = obj[Random.Range(0, obj.Length)];
+            var closest = bots[Random.Range(0, bots.Length)];
 
 
-            for (var i = 0; i < obj.Length; i++)
+            for (var i = 0; i < bots.Length; i++)
             {
-                var d = ob.transform.position - obj[i].transform.position;
+                var d = origin.transform.position - bots[i].transform.position;
                 if (d.sqrMagnitude < closestdist)
                 {
-                    closestdist = (ob.transform.position - obj[i].transform.position).sqrMagnitude;
-                    closest = obj[i];
+                    closestdist = (origin.transform.position - bots[i].transform.position).sqrMagnitude;
+                    closest = bots[i];
                 }
             }
 

@@ -25,10 +25,10 @@ public class RoversPool : MonoBehaviour
 
         for (int i = 0; i < poolForAll * roverPrefabs.Length; i++)
         {
-            GameObject objr = Instantiate(roverPrefabs[poolIndices[i] / poolForAll], transform.position, Quaternion.identity, transform);
-            Rover roverr = objr.GetComponent<Rover>();
-            roverr.enabled = false;
-            roverPool.Enqueue(roverr);
+            GameObject roverObject = Instantiate(roverPrefabs[poolIndices[i] / poolForAll], transform.position, Quaternion.identity, transform);
+            Rover rover = roverObject.GetComponent<Rover>();
+            rover.enabled = false;
+            roverPool.Enqueue(rover);
         }
     }
 

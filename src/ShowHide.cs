@@ -8,7 +8,7 @@ public class ShowHide : MonoBehaviour {
 
 	public GameObject[] menu;
 	public GameObject[] btns;
-	private bool b; 
+	private bool anyMenuShown; 
 
 	
 	private int i;
@@ -17,16 +17,16 @@ public class ShowHide : MonoBehaviour {
 	void Update()
 	{
 		
-		this.b = false;
+		this.anyMenuShown = false;
 		foreach (GameObject g in menu) {
 			
 			if (g != null)
-			if (g.activeSelf) this.b = true;
+			if (g.activeSelf) this.anyMenuShown = true;
 		}
 		
 		foreach (GameObject g in btns) {
 			
-			g.SetActive(b);
+			g.SetActive(anyMenuShown);
 		}
 
 	}

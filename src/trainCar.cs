@@ -34,7 +34,7 @@ public class trainCar : MonoBehaviour
 	public bool FrontOrBackC;
 	public GameObject selectpath;
 	
-	SemaforManager semofManager;
+	SemaforManager semaforManager;
 	ControlAddon contrAddon;
 	int sempenalty = 100;
 	
@@ -154,7 +154,7 @@ public class trainCar : MonoBehaviour
 				}
 
 	
-			semofManager = FindObjectOfType<SemaforManager>();
+			semaforManager = FindObjectOfType<SemaforManager>();
 			contrAddon=FindObjectOfType<ControlAddon>();
 			speedLerpN = -2.5f;
 
@@ -390,7 +390,7 @@ public class trainCar : MonoBehaviour
 			if (other.name == "SemaforPref")
 			{
 				Control.Instance.SemaforAtt.enabled = false;
-				if (semofManager.isGreen == false)
+				if (semaforManager.isGreen == false)
 				{
 	                Control.AddScore(-1 * (sempenalty / 2));
 	                Control.Instance.scoreTextpenalty.text = "semafor  penalty";
