@@ -10,9 +10,6 @@ public class DoorManager : MonoBehaviour {
     private static DoorManager _instance;
     Queue<StationDoor> activeDoors;
 
-    public DoorManager() {
-    }
-
     public static DoorManager Instance {
         get {
             if (_instance == null) {
