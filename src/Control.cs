@@ -748,7 +748,7 @@ public class Control : MonoBehaviour
                 var d = origin.transform.position - bots[i].transform.position;
                 if (d.sqrMagnitude < closestdist)
                 {
-                    closestdist = (origin.transform.position - bots[i].transform.position).sqrMagnitude;
+                    closestdist = d.sqrMagnitude;
                     closest = bots[i];
                 }
             }

@@ -390,7 +390,7 @@ public class trainCar : MonoBehaviour
 			if (other.name == "SemaforPref")
 			{
 				Control.Instance.SemaforAtt.enabled = false;
-				if (semaforManager.isGreen == false)
+				if (!semaforManager.isGreen)
 				{
 	                Control.AddScore(-1 * (sempenalty / 2));
 	                Control.Instance.scoreTextpenalty.text = "semafor  penalty";
@@ -451,7 +451,7 @@ public class trainCar : MonoBehaviour
             {
                 if(other.name == "Forward") { FrontOrBack = true; }
                 if (other.name == "Back") { FrontOrBack = false; }
-                if (other.tag == "WP" && FrontOrBack )
+                if (other.tag == "WP" && FrontOrBack)
                 {
                     i = 0;
                     if (Random.Range(0, 2) == 1 && other.GetComponent<PathPoint>().Wpnext.Length > 1)
